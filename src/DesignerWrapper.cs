@@ -185,7 +185,7 @@ namespace Autodesk.RenreDex.ReportControls
 		{
 			set
 			{
-				this.arDesigner.DesignerUnits = value;
+				this.arDesigner.DesignerUnits = (GrapeCity.ActiveReports.Design.MeasurementUnits)value;
 			}
 		}
 
@@ -207,25 +207,25 @@ namespace Autodesk.RenreDex.ReportControls
 
 		public void ExecuteAction(DesignerAction action)
 		{
-			this.arDesigner.ExecuteAction(action);
+			this.arDesigner.ExecuteAction((GrapeCity.ActiveReports.Design.DesignerAction)action);
 		}
 
 		public ToolStrip[] CreateToolStrips(params DesignerToolStrips[] strips)
 		{
 			// Converts each requested strip to the library's enum. No arguments gives an empty
 			// array.
-			var list = strips.Select<DesignerToolStrips, GrapeCity.ActiveReports.Design.DesignerToolStrips>(e => e).ToArray();
+			var list = strips.Select<DesignerToolStrips, GrapeCity.ActiveReports.Design.DesignerToolStrips>(e => (GrapeCity.ActiveReports.Design.DesignerToolStrips)e).ToArray();
 			return this.arDesigner.CreateToolStrips(list);
 		}
 
 		public void LoadReport(XmlReader reader, DesignerReportType type)
 		{
-			this.arDesigner.LoadReport(reader, type);
+			this.arDesigner.LoadReport(reader, (GrapeCity.ActiveReports.Design.DesignerReportType)type);
 		}
 
 		public bool QueryActionEnabled(DesignerAction action)
 		{
-			return this.arDesigner.QueryActionEnabled(action);
+			return this.arDesigner.QueryActionEnabled((GrapeCity.ActiveReports.Design.DesignerAction)action);
 		}
 
 		public void SaveReport(XmlWriter writer)

@@ -27,8 +27,8 @@ namespace Autodesk.RenreDex.ReportControls
         {
           var ms = new MemoryStream();
           bm.Save(ms, bm.RawFormat);
-          // The stream is not rewound after Save, so its position is at the end when FromStream
-          // reads it.
+          // Rewound after Save, so FromStream reads the image from its start.
+          ms.Position = 0;
           _f.Value = GrapeCity.ActiveReports.Document.Drawing.Image.FromStream(ms);
         }
         else

@@ -24,7 +24,7 @@ namespace Autodesk.RenreDex.ReportControls
     /// <summary>
     /// Read-only here; orientation comes from the report.
     /// </summary>
-    public PageOrientation Orientation { get { return _rpt.PageSettings.Orientation; } }
+    public PageOrientation Orientation { get { return (PageOrientation)_rpt.PageSettings.Orientation; } }
 
     /// <summary>
     /// Write-only; the paper kind can only be assigned through this wrapper.

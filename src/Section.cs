@@ -125,7 +125,7 @@ namespace Autodesk.RenreDex.ReportControls
       _controls = null;
     }
 
-    public SectionType Type { get { return _section.Type; } }
+    public SectionType Type { get { return (SectionType)_section.Type; } }
 
     /// <summary>
     /// Built lazily and cached until the controls change; callers share the same list instance.

@@ -11,10 +11,10 @@ namespace Autodesk.RenreDex.ReportControls
     /// </summary>
     public sealed class WrappedSectionCollection : IList<Section>, IDisposable
     {
-        private SectionReport _rpt;
+        private GrapeCity.ActiveReports.SectionReport _rpt;
         private List<Section> _sections;
 
-        public WrappedSectionCollection(SectionReport rpt)
+        public WrappedSectionCollection(GrapeCity.ActiveReports.SectionReport rpt)
         {
             _rpt = rpt;
             // The subscription lets any change to the report's sections drop the cached wrapper
