@@ -38,8 +38,11 @@ namespace GrapeCity.ActiveReports.Data
 
   public sealed class FieldCollection : ChangeList<Field>
   {
+    /// <summary>Adds a field of that name, unless there is one already.</summary>
     public Field Add(string name)
     {
+      if (this[name] != null)
+        return this[name];
       var field = new Field { Name = name };
       Add(field);
       return field;
