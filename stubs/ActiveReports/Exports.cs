@@ -156,26 +156,50 @@ namespace GrapeCity.ActiveReports.Export.Image.Tiff.Section
 {
   public sealed class TiffExport : IDisposable
   {
-    /// <summary>Each page drawn through Page.Draw at 96 dots an inch, a frame a page.</summary>
+    /// <summary>Each page drawn through Page.Draw at 96 dots an inch, an uncompressed RGB frame a page.</summary>
     public void Export(SectionDocument document, string filePath)
     {
-      var codec = ImageCodecInfo.GetImageEncoders().First(c => c.FormatID == ImageFormat.Tiff.Guid);
-      var pages = document.Pages.Select(page =>
+      using var file = new BinaryWriter(File.Create(filePath));
+      file.Write(new byte[] { (byte)'I', (byte)'I', 42, 0 });
+      long next = file.BaseStream.Position;
+      file.Write(0u);
+      foreach (var page in document.Pages)
       {
-        var bitmap = new Bitmap((int)(page.Width * 96), (int)(page.Height * 96));
-        using (var g = Graphics.FromImage(bitmap))
-          page.Draw(g, new RectangleF(0, 0, bitmap.Width, bitmap.Height));
-        return bitmap;
-      }).ToList();
-      var settings = new EncoderParameters(1);
-      settings.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-      pages[0].Save(filePath, codec, settings);
-      settings.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
-      foreach (var page in pages.Skip(1))
-        pages[0].SaveAdd(page, settings);
-      settings.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.Flush);
-      pages[0].SaveAdd(settings);
-      pages.ForEach(p => p.Dispose());
+        int width = (int)(page.Width * 96), height = (int)(page.Height * 96);
+        var rgb = new byte[width * height * 3];
+        using (var bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb))
+        {
+          using (var g = Graphics.FromImage(bitmap))
+            page.Draw(g, new RectangleF(0, 0, width, height));
+          var bits = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+          for (int y = 0; y < height; y++)
+          {
+            System.Runtime.InteropServices.Marshal.Copy(bits.Scan0 + y * bits.Stride, rgb, y * width * 3, width * 3);
+            for (int x = y * width * 3; x < (y + 1) * width * 3; x += 3)
+              (rgb[x], rgb[x + 2]) = (rgb[x + 2], rgb[x]);
+          }
+          bitmap.UnlockBits(bits);
+        }
+        uint strip = (uint)file.BaseStream.Position, bitsPerSample = strip + (uint)rgb.Length;
+        file.Write(rgb);
+        file.Write(new ushort[] { 8, 8, 8 }.SelectMany(BitConverter.GetBytes).ToArray());
+        uint ifd = (uint)file.BaseStream.Position;
+        file.BaseStream.Position = next;
+        file.Write(ifd);
+        file.BaseStream.Position = ifd;
+        var entries = new (ushort Tag, ushort Type, uint Count, uint Value)[]
+        {
+          (256, 4, 1, (uint)width), (257, 4, 1, (uint)height), (258, 3, 3, bitsPerSample), (259, 3, 1, 1), (262, 3, 1, 2),
+          (273, 4, 1, strip), (277, 3, 1, 3), (278, 4, 1, (uint)height), (279, 4, 1, (uint)rgb.Length)
+        };
+        file.Write((ushort)entries.Length);
+        foreach (var e in entries)
+        {
+          file.Write(e.Tag); file.Write(e.Type); file.Write(e.Count); file.Write(e.Value);
+        }
+        next = file.BaseStream.Position;
+        file.Write(0u);
+      }
     }
 
     public void Dispose() { }
