@@ -2,9 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
@@ -40,10 +38,10 @@ namespace GrapeCity.ActiveReports.Design
 
   public class EditModeExitEventArgs : EventArgs { }
 
-  /// <summary>The layouts before each change, newest on top.</summary>
+  /// <summary>The steps that take back each change, newest on top.</summary>
   public sealed class UndoManager
   {
-    internal readonly Stack<string> Steps = new Stack<string>();
+    internal readonly Stack<Action> Steps = new Stack<Action>();
 
     public void Clear() { Steps.Clear(); }
   }
@@ -193,7 +191,7 @@ namespace GrapeCity.ActiveReports.Design
           Select(pasted.ToArray());
           break;
         case DesignerAction.EditUndo:
-          IO.Layout.Read(XmlReader.Create(new StringReader(UndoManager.Steps.Pop())), _report);
+          UndoManager.Steps.Pop()();
           Changed();
           Select();
           break;
@@ -258,13 +256,23 @@ namespace GrapeCity.ActiveReports.Design
       SelectionChanged?.Invoke();
     }
 
-    /// <summary>Keeps an undo step, makes the change, then marks the layout changed.</summary>
+    /// <summary>
+    /// Keeps an undo step that puts back each section's controls and their texts, makes the change,
+    /// then marks the layout changed.
+    /// </summary>
     private void Change(Action change)
     {
-      var layout = new StringBuilder();
-      using (var writer = XmlWriter.Create(layout))
-        IO.Layout.Write(writer, _report);
-      UndoManager.Steps.Push(layout.ToString());
+      var sections = _report.Sections.Select(s => Tuple.Create(s, s.Controls.ToList())).ToList();
+      var texts = sections.SelectMany(s => s.Item2).OfType<Model.TextBox>().Select(t => Tuple.Create(t, t.Text)).ToList();
+      UndoManager.Steps.Push(() =>
+      {
+        foreach (var section in sections)
+        {
+          section.Item1.Controls.Clear();
+          section.Item2.ForEach(section.Item1.Controls.Add);
+        }
+        texts.ForEach(t => t.Item1.Text = t.Item2);
+      });
       change();
       Changed();
     }
