@@ -111,10 +111,8 @@ namespace GrapeCity.ActiveReports.Viewer.Win
     {
       var pages = _document?.Pages.ToList();
       var area = _surface.ClientRectangle;
-      _surface.AutoScrollMinSize = Size.Empty;
-      if (pages == null || pages.Count == 0)
-        return;
-      if (ViewType == ViewType.Continuous)
+      var scroll = Size.Empty;
+      if (pages != null && ViewType == ViewType.Continuous)
       {
         float width = area.Width - 2 * Gap, y = Gap + _surface.AutoScrollPosition.Y;
         foreach (var page in pages)
@@ -123,9 +121,12 @@ namespace GrapeCity.ActiveReports.Viewer.Win
           Fit(g, page, new RectangleF(Gap, y, width, height));
           y += height + Gap;
         }
-        _surface.AutoScrollMinSize = new Size(0, (int)(y - _surface.AutoScrollPosition.Y));
-        return;
+        scroll = new Size(0, (int)(y - _surface.AutoScrollPosition.Y));
       }
+      if (_surface.AutoScrollMinSize != scroll)
+        _surface.AutoScrollMinSize = scroll;
+      if (pages == null || ViewType == ViewType.Continuous)
+        return;
       int cols = ViewType == ViewType.MultiPage ? _cols : 1, rows = ViewType == ViewType.MultiPage ? _rows : 1;
       float cellWidth = (float)area.Width / cols, cellHeight = (float)area.Height / rows;
       for (int i = 0; i < cols * rows && _currentPage - 1 + i < pages.Count; i++)
