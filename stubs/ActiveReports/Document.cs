@@ -69,8 +69,6 @@ namespace GrapeCity.ActiveReports.Core.Document
     public float Left, Top, Width, Height;
     public string Text;
     public byte[] Image;
-
-    public RectangleF Bounds { get { return new RectangleF(Left, Top, Width, Height); } }
   }
 
   public sealed class Page

@@ -246,7 +246,7 @@ namespace GrapeCity.ActiveReports.Export.Excel.Section
 
 namespace GrapeCity.ActiveReports.Export.Text.Page
 {
-  public enum QuotationMode { AutoQuote = 0, AlwaysQuote = 1 }
+  public enum QuotationMode { AutoQuote = 0 }
 }
 
 namespace GrapeCity.ActiveReports.Export.Xml.Section
@@ -255,7 +255,7 @@ namespace GrapeCity.ActiveReports.Export.Xml.Section
 
   public sealed class TextExport : IDisposable
   {
-    /// <summary>AutoQuote quotes a field that is empty or holds the separator, the symbol or a line break.</summary>
+    /// <summary>AutoQuote, the only mode, quotes a field that is empty or holds the separator, the symbol or a line break.</summary>
     public QuotationMode QuotationMode { get; set; }
     public char QuotationSymbol { get; set; } = '"';
     public Encoding Encoding { get; set; } = new UTF8Encoding(false);
@@ -272,8 +272,7 @@ namespace GrapeCity.ActiveReports.Export.Xml.Section
 
     private string Quote(string field)
     {
-      bool quote = QuotationMode == QuotationMode.AlwaysQuote || field.Length == 0
-        || field.IndexOfAny(new[] { ',', QuotationSymbol, '\r', '\n' }) >= 0;
+      bool quote = field.Length == 0 || field.IndexOfAny(new[] { ',', QuotationSymbol, '\r', '\n' }) >= 0;
       var symbol = QuotationSymbol.ToString();
       return quote ? symbol + field.Replace(symbol, symbol + symbol) + symbol : field;
     }
