@@ -56,19 +56,15 @@ namespace GrapeCity.ActiveReports
       {
         var values = _rpt.Fields.ToDictionary(f => f.Name, f => f.Value);
         int level = first ? 0 : _headers.FindIndex(h => !Equals(Get(values, h.DataField), keys[_headers.IndexOf(h)]));
-        if (level >= 0)
-        {
-          if (!first)
-            CloseGroups(level);
-          _values = values;
-          for (int i = level; i < _headers.Count; i++)
-          {
-            keys[i] = Get(values, _headers[i].DataField);
-            Reset(t => ScopeOf(t) == Scope.Group && LevelOf(t) >= i);
-            Print(_headers[i]);
-          }
-        }
+        if (level >= 0 && !first)
+          CloseGroups(level);
         _values = values;
+        for (int i = level; level >= 0 && i < _headers.Count; i++)
+        {
+          keys[i] = Get(values, _headers[i].DataField);
+          Reset(t => ScopeOf(t) == Scope.Group && LevelOf(t) >= i);
+          Print(_headers[i]);
+        }
         foreach (var t in _summaries)
           _sums[t] = Sum(t) + ToNumber(Get(values, t.DataField));
         PrintAll(SectionType.Detail);
