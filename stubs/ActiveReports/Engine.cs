@@ -48,20 +48,20 @@ namespace GrapeCity.ActiveReports
       _rpt.Document.Pages.Clear();
       var xml = _rpt.DataSource as XMLDataSource;
       xml?.Open();
-      var keys = new object[_headers.Count];
+      var keys = new Dictionary<GroupHeader, object>();
       bool first = true;
       NewPage();
       PrintAll(SectionType.ReportHeader);
       while (xml != null ? xml.MoveNext() && ReadRecord(xml) : _rpt.Fetch(true))
       {
         var values = _rpt.Fields.ToDictionary(f => f.Name, f => f.Value);
-        int level = first ? 0 : _headers.FindIndex(h => !Equals(Get(values, h.DataField), keys[_headers.IndexOf(h)]));
+        int level = first ? 0 : _headers.FindIndex(h => !Equals(Get(values, h.DataField), keys[h]));
         if (level >= 0 && !first)
           CloseGroups(level);
         _values = values;
         for (int i = level; level >= 0 && i < _headers.Count; i++)
         {
-          keys[i] = Get(values, _headers[i].DataField);
+          keys[_headers[i]] = Get(values, _headers[i].DataField);
           Reset(t => ScopeOf(t) == Scope.Group && LevelOf(t) >= i);
           Print(_headers[i]);
         }
