@@ -49,12 +49,13 @@ namespace Autodesk.RenreDex.ReportControls
       {
         text = text.Replace("\n", "\r\n");
       }
-      // Written with File.WriteAllText's default encoding, not the Encoding set on the exporter.
-      File.WriteAllText(filePath, text);
+      // Written back in the Encoding set on the exporter.
+      File.WriteAllText(filePath, text, _export.Encoding);
     }
     
     /// <summary>
-    /// Write-only; this controls how the exported bytes are decoded into text.
+    /// Write-only; this controls how the exported bytes are decoded into text and how the file is
+    /// written.
     /// </summary>
     public System.Text.Encoding Encoding
     {

@@ -89,13 +89,13 @@ namespace Autodesk.RenreDex.ReportControls.Tests
     }
 
     [Fact]
-    public void TextExportDecodesWithItsEncodingAndLeavesNoCarriageReturn()
+    public void TextExportDecodesAndWritesWithItsEncodingAndLeavesNoCarriageReturn()
     {
       using var rpt = Run("Grüße, &quot;x&quot;");
       var file = Path.GetTempFileName();
       new TextExport { Encoding = Encoding.Unicode }.Export(rpt.Document, file);
 
-      Assert.Equal("Fruit\nGrüße, \"x\"\nFruit\nGrüße, \"x\"\n", File.ReadAllText(file));
+      Assert.Equal("Fruit\nGrüße, \"x\"\nFruit\nGrüße, \"x\"\n", File.ReadAllText(file, Encoding.Unicode));
     }
   }
 }
