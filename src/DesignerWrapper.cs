@@ -42,13 +42,12 @@ namespace Autodesk.RenreDex.ReportControls
 		{
 			get
 			{
-				return arDesigner.Name;
+				return base.Name;
 			}
 			set
 			{
 				base.Name = value;
-				// The getter returns the inner designer's name, so setting Name to "Main" reads
-				// back as "MainWrapped", while base.Name stays "Main".
+				// Keeps the inner designer's name distinct from the wrapper's own name.
 				arDesigner.Name = value + "Wrapped";
 			}
 		}

@@ -15,9 +15,7 @@ namespace Autodesk.RenreDex.ReportControls
       // Name getter & setter
       new public string Name
       {
-         // The getter reads the inner toolbox's suffixed name, so setting "tb" reads back as
-         // "tbWrapped", not "tb".
-         get => arToolbox.Name;
+         get => base.Name;
          set
          {
             base.Name = value;

@@ -65,7 +65,7 @@ namespace Autodesk.RenreDex.ReportControls.Tests
       rpt.Run(false);
 
       Assert.Equal(1, _loads);
-      Assert.Equal("MainWrapped", _designer.Name);
+      Assert.Equal("Main", _designer.Name);
       Assert.Equal(new[] { false, true, true, true, true, true, false }, new[] { _designer.DrawGrid, _designer.LockControls, _designer.EnableScripting,
         _designer.ReportTabsVisible, _designer.ShowDataSourceIcon, _designer.EnablePreview, _designer.IsDirty });
       Assert.Equal("amount", ((GrapeCity.ActiveReports.SectionReportModel.ARControl)grid.SelectedObject).Name);
@@ -167,7 +167,7 @@ namespace Autodesk.RenreDex.ReportControls.Tests
       items.SelectedIndex = 0;
       Click(300, 100);
 
-      Assert.Equal("ToolsWrapped", _toolbox.Name);
+      Assert.Equal("Tools", _toolbox.Name);
       Assert.Equal(new[] { "Picture", "TextBox" }, items.Items.Cast<string>());
       Assert.Equal(new[] { "Picture1" }, _designer.SelectionItems);
       Assert.NotNull((Picture)_designer.Report.Sections[1].Controls[1]);
