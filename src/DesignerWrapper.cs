@@ -192,9 +192,9 @@ namespace Autodesk.RenreDex.ReportControls
 		{
 			get
 			{
-				// The cast throws if the loaded report is not a section report. Each read builds a
-				// new wrapper object.
-				return new SectionReport((GrapeCity.ActiveReports.SectionReport)this.arDesigner.Report);
+				// The cast throws if the loaded report is not a section report. Reads of the same
+				// report share one wrapper.
+				return SectionReport.TryCast((GrapeCity.ActiveReports.SectionReport)this.arDesigner.Report);
 			}
 		}
 

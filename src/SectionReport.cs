@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Xml;
 
 namespace Autodesk.RenreDex.ReportControls
@@ -26,6 +27,9 @@ namespace Autodesk.RenreDex.ReportControls
     private readonly GrapeCity.ActiveReports.SectionReport _rpt;
     private readonly PageSettings _ps;
     private readonly WrappedSectionCollection _sections;
+    // One wrapper a library report, so that casting it again does not subscribe to FetchData again.
+    private static readonly ConditionalWeakTable<GrapeCity.ActiveReports.SectionReport, SectionReport> _wrappers = new ConditionalWeakTable<GrapeCity.ActiveReports.SectionReport, SectionReport>();
+    private SectionDocument _doc;
     public event FetchEventHandler FetchData;
   
     public SectionReport()
@@ -82,16 +86,19 @@ namespace Autodesk.RenreDex.ReportControls
       var rpt = o as GrapeCity.ActiveReports.SectionReport;
       if (rpt == null)
         return null;
-      // Each call builds a new wrapper, which subscribes to FetchData again.
-      return new SectionReport(rpt);
+      // The same library report gives back the same wrapper.
+      return _wrappers.GetValue(rpt, r => new SectionReport(r));
     }
 
     public SectionDocument Document
     {
       get
       {
-        // Every read creates a new document wrapper that subscribes to the page-change event.
-        return new SectionDocument(_rpt.Document);
+        // One document wrapper, and so one page-change subscription, until the document changes
+        // or the wrapper is disposed.
+        if (_doc?._document != _rpt.Document)
+          _doc = new SectionDocument(_rpt.Document);
+        return _doc;
       }
     }
 

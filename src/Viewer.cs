@@ -6,6 +6,7 @@ namespace Autodesk.RenreDex.ReportControls
    {
       private System.ComponentModel.IContainer components;
       internal GrapeCity.ActiveReports.Viewer.Win.Viewer arViewer;
+      private SectionDocument _document;
 
       public Viewer()
       {
@@ -14,9 +15,9 @@ namespace Autodesk.RenreDex.ReportControls
 
       public SectionDocument Document
       {
-         // Each read wraps the document in a new SectionDocument, so two reads give distinct
-         // objects.
-         get => new SectionDocument(arViewer.Document);
+         // One wrapper, and so one page-change subscription, until the document changes or the
+         // wrapper is disposed.
+         get => _document?._document == arViewer.Document ? _document : (_document = new SectionDocument(arViewer.Document));
          // A null value throws NullReferenceException.
          set => arViewer.Document = value._document;
       }
