@@ -17,7 +17,12 @@ namespace Autodesk.RenreDex.ReportControls
       {
          // One wrapper, and so one page-change subscription, until the document changes or the
          // wrapper is disposed.
-         get => _document?._document == arViewer.Document ? _document : (_document = new SectionDocument(arViewer.Document));
+         get
+         {
+            if (_document?._document != arViewer.Document)
+               _document = new SectionDocument(arViewer.Document);
+            return _document;
+         }
          // A null value throws NullReferenceException.
          set => arViewer.Document = value._document;
       }
