@@ -71,8 +71,8 @@ namespace Autodesk.RenreDex.ReportControls
         return;
       }
 
-      var delRText = textBoxCtrl.Text;
-      if (string.IsNullOrEmpty(delRText))
+      var text = textBoxCtrl.Text;
+      if (string.IsNullOrEmpty(text))
         return;
 
       // Only text boxes with an output format are rewritten; raw text is left as is.
@@ -81,17 +81,17 @@ namespace Autodesk.RenreDex.ReportControls
         var numberFormatProvider = CultureInfo.GetCultureInfo(Thread.CurrentThread.CurrentCulture.Name).NumberFormat;
         // Text is parsed with the current culture, so "1.234,5" succeeds under German settings and
         // fails under English ones.
-        if (double.TryParse(delRText, NumberStyles.Number, numberFormatProvider, out double value))
+        if (double.TryParse(text, NumberStyles.Number, numberFormatProvider, out double value))
         {
           // Assigning Value makes the control apply its OutputFormat to produce the new Text.
           textBoxCtrl.Value = value;
-          var newDelRText = textBoxCtrl.Text;
+          var formattedText = textBoxCtrl.Text;
           // The decimal separator is parked as CR, so changing the group separator cannot collide
           // with it; for example "1,234.5" becomes "1,234\r5" before the final swap.
-          newDelRText = newDelRText.Replace(numberFormatProvider.NumberDecimalSeparator, "\r");
-          newDelRText = newDelRText.Replace(numberFormatProvider.NumberGroupSeparator, Thread.CurrentThread.CurrentCulture.NumberFormat.NumberGroupSeparator);
-          newDelRText = newDelRText.Replace("\r", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator);
-          textBoxCtrl.Text = newDelRText;
+          formattedText = formattedText.Replace(numberFormatProvider.NumberDecimalSeparator, "\r");
+          formattedText = formattedText.Replace(numberFormatProvider.NumberGroupSeparator, Thread.CurrentThread.CurrentCulture.NumberFormat.NumberGroupSeparator);
+          formattedText = formattedText.Replace("\r", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+          textBoxCtrl.Text = formattedText;
         }
       }
     }
