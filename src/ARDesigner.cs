@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Autodesk.RenreDex.ReportControls;
 
 namespace Autodesk.RenreDex.ReportControls
 {

@@ -1,5 +1,3 @@
-using Autodesk.RenreDex.ReportControls;
-
 namespace Autodesk.RenreDex.ReportControls
 {
     /// <summary>
@@ -20,7 +18,7 @@ namespace Autodesk.RenreDex.ReportControls
         /// </summary>
         public static explicit operator TextBox(ARControl other)
         {
-            GrapeCity.ActiveReports.SectionReportModel.TextBox? text = other._ctrl as GrapeCity.ActiveReports.SectionReportModel.TextBox;
+            GrapeCity.ActiveReports.SectionReportModel.TextBox text = other._ctrl as GrapeCity.ActiveReports.SectionReportModel.TextBox;
 
             if (text == null)
             { return null; }
@@ -31,9 +29,9 @@ namespace Autodesk.RenreDex.ReportControls
         /// <summary>
         /// Accepts any object; null or anything that is not a library text box gives null.
         /// </summary>
-        public static TextBox? TryCast(object o)
+        public static TextBox TryCast(object o)
         {
-            GrapeCity.ActiveReports.SectionReportModel.TextBox? text = o as GrapeCity.ActiveReports.SectionReportModel.TextBox;
+            GrapeCity.ActiveReports.SectionReportModel.TextBox text = o as GrapeCity.ActiveReports.SectionReportModel.TextBox;
 
             if (text == null)
             { return null; }
